@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class DailySignConfig : MonoBehaviour
+{
+    public DailyReward[] firstWeek;
+    public DailyReward[] otherWeek;
+
+    public DailyReward GetReward(int day)
+    {
+        // Day indexes from 0; days 0 to 6 use firstWeek, later days cycle otherWeek, e.g. day 9
+        // gives otherWeek[2].
+        if (day >= 7)
+        {
+            return otherWeek[day % 7];
+        }
+        else
+        {
+            return firstWeek[day];
+        }
+    }
+
+    public DailyReward[] GetWeekRewards(bool isFirstWeek)
+    {
+        return isFirstWeek ? firstWeek : otherWeek;
+    }
+}
