@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "ScriptableObjects/DailySignerConfig")]
-public class DailySignConfig : ScriptableObject
+public partial class DailySignConfig : ScriptableObject
 {
   public DailyReward[] weekRewards;
 

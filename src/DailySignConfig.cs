@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class DailySignConfig : MonoBehaviour
+public partial class DailySignConfig
 {
     public DailyReward[] firstWeek;
     public DailyReward[] otherWeek;
@@ -17,10 +17,5 @@ public class DailySignConfig : MonoBehaviour
         {
             return firstWeek[day];
         }
-    }
-
-    public DailyReward[] GetWeekRewards(bool isFirstWeek)
-    {
-        return isFirstWeek ? firstWeek : otherWeek;
     }
 }

@@ -163,6 +163,7 @@ public class GirlReset : MonoBehaviour
     public void GirlSwitch(int index)
     {
         UnlockedGirlList = ES3.Load("UnlockedGirlList", UnlockedGirlList);
+        AttributesObj.GetComponent<Attributes>().GirlIndex = index;
         if (currentGirl)
         {
             Destroy(currentGirl);

@@ -31,7 +31,7 @@ public class LoadScenes : MonoBehaviour
 
     public LevelStates levelStates;
 
-    private int playedCount;
+    private static int playedCount;
 
     public SignPanel signPanel;
     

@@ -29,9 +29,9 @@ public class Splash : MonoBehaviour
             },
             (f) =>
             {
-                // The tween lasts as long as the progress step; lastProgress stays 0 here, so each
-                // step lasts the full progress value.
+                // The tween lasts as long as the progress step since the last report.
                 float f1 = f - lastProgress;
+                lastProgress = f;
                 boss.transform.DOMoveX(Vector3.Lerp(bossStartPos.position, bossEndPos.position, f).x, f1).SetEase(Ease.Linear).OnUpdate(() =>
                 {
                     // Root is pinned each tween update and each frame so animation cannot drift

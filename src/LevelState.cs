@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum LevelState
+{
+    Locked,
+    Unlocked,
+    Played,
+    Passed,
+    Cleared,
+}

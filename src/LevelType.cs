@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum LevelType
+{
+    Normal,
+    Boss,
+    Challenge,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum RewardReason
+{
+    PassStage,
+    DailySign,
+    OfficeEarn,
+}

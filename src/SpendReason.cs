@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum SpendReason
+{
+    UpgradeHP,
+    UpgradeDamage,
+    UpgradeExtraCoin,
+    UpgradeOffice,
+    HireEmployee,
+    PurchaseSecretary,
+    ReplayLevel,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum UnlockCond
+{
+    SpendCoin,
+    WatchAd,
+    PassLevel,
+}
