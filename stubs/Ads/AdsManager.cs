@@ -1,13 +1,15 @@
-// Stand-in for the ad network (AdsManager). No ad is shown here: a banner is logged as shown, and
-// a rewarded ad is taken as watched to the end, so its reward runs, while IsReady is true (a test
-// may set it false, as when the network has no ad to give).
+// Stand-in for the ad network (AdsManager). No ad is shown here: a banner is logged as shown; a
+// rewarded ad counts as watched to the end, so its reward runs. Each ad played is recorded in
+// Played. IsAdsReady answers IsReady, true unless a test sets it.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class AdsManager : MonoBehaviour
 {
     public static AdsManager inst;
     public bool IsReady = true;
+    public List<AdsPos> Played = new List<AdsPos>();
 
     void Awake()
     {
@@ -18,17 +20,8 @@ public class AdsManager : MonoBehaviour
 
     public void PlayAds(AdsPos pos, Action onRewarded = null)
     {
-        if (pos == AdsPos.Banner)
-        {
-            Debug.Log("Ad banner shown");
-            return;
-        }
-        if (!IsAdsReady(pos))
-        {
-            Debug.LogWarning($"Ad {pos} not ready");
-            return;
-        }
-        Debug.Log($"Ad {pos} watched");
+        Played.Add(pos);
+        Debug.Log(pos == AdsPos.Banner ? "Ad banner shown" : $"Ad {pos} watched");
         onRewarded?.Invoke();
     }
 }

@@ -105,7 +105,7 @@ namespace UnityEngine
             Time.time += deltaTime;
             foreach (var load in loads.ToList())
             {
-                if (load.progress < 0.9f) load.progress = Math.Min(0.9f, load.progress + 0.3f);
+                if (load.progress < 0.9f) load.progress = Math.Min(0.9f, load.progress + 3 * deltaTime);
                 else if (load.allowSceneActivation)
                 {
                     loads.Remove(load);
@@ -270,7 +270,7 @@ namespace UnityEngine.SceneManagement
     {
         public static int sceneCountInBuildSettings => Engine.SceneCount;
 
-        /// <summary>Progress grows over a few frames to 0.9 and waits there until activation is allowed.</summary>
+        /// <summary>Progress grows over a few frames (0.3 s) to 0.9 and waits there until activation is allowed.</summary>
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
             var op = new AsyncOperationLoad { sceneIndex = sceneBuildIndex };
