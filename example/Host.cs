@@ -56,7 +56,7 @@ namespace Example
         public static object Call(string spec, string method, params string[] args)
         {
             var go = Find(spec);
-            foreach (var component in go.GetComponents<Component>())
+            foreach (var component in go.GetComponents<Component>().OrderBy(c => c.GetType().Namespace?.StartsWith("UnityEngine") == true))
                 foreach (var m in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
                     var ps = m.GetParameters();

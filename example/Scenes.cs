@@ -194,7 +194,7 @@ namespace Example
             UI<InputField>("NameInputField", canvas).gameObject.AddComponent<PN_InputFieldManager>();
             var player = Add<PlayerTranslator>("Player").transform;
             var enemy = Obj("Enemy").transform;
-            enemy.position = new Vector3(0, 0, 20);
+            enemy.position = new Vector3(0, 0, 4.8f);
             var camera = Add<Camera>("MainCamera");
             camera.transform.position = new Vector3(0, 5, -5);
             camera.gameObject.AddComponent<Beside>().target = player;

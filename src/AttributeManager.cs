@@ -14,26 +14,26 @@ public class AttributeManager : MonoBehaviour
     }
     public void AddCoin(int coin, RewardReason reason, Transform pos = null)
     {
-        attributes.AddCoin(coin, reason);
+        attributes.AddCoin(coin, reason, false);
         // A Transform and a RectTransform overload both exist, so a bare null position matches
         // both and will not compile.
         VfxManager.inst.PlayGetCoinVfx(coin, pos, () => { attributes.RefreshCoin(); });
     }
     public void AddCoin(int coin, RewardReason reason, RectTransform pos = null)
     {
-        attributes.AddCoin(coin, reason);
+        attributes.AddCoin(coin, reason, false);
         VfxManager.inst.PlayGetCoinVfx(coin, pos, () => { attributes.RefreshCoin(); });
     }
     
     public void AddStar(int star, RewardReason reason, Transform pos = null)
     {
-        attributes.AddStar(star, reason);
+        attributes.AddStar(star, reason, false);
         VfxManager.inst.PlayGetStarVfx(star, pos, () => { attributes.RefreshStar(); });
 
     }
     public void AddStar(int star, RewardReason reason, RectTransform pos = null)
     {
-        attributes.AddStar(star, reason);
+        attributes.AddStar(star, reason, false);
         VfxManager.inst.PlayGetStarVfx(star, pos, () => { attributes.RefreshStar(); });
     }
 }

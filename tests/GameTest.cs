@@ -16,8 +16,8 @@ namespace Tests
 
         protected GameTest()
         {
-            Host.Start(data, true);
             Umeng.Analytics.Calls.Clear();
+            Host.Start(data, true);
         }
 
         public void Dispose()
@@ -42,6 +42,9 @@ namespace Tests
             Call("GameManager", method, args);
             Wait(1);
         }
+
+        protected static void Near(Vector3 expected, Vector3 actual) =>
+            Assert.True(Vector3.Distance(expected, actual) < 0.01f, $"expected {expected}, got {actual}");
 
         protected static void Save<T>(string key, T value) => ES3.Save(key, value);
     }

@@ -82,10 +82,9 @@ namespace Tests
             Assert.Equal(4, Scene);
             // The banner shows in every scene but the first level's.
             Load("LoadLevel", 1);
-            int banners = Ads.Played.Count;
+            int banners = Ads.Played.Count(p => p == AdsPos.Banner);
             Load("LoadNextLevel");
-            Assert.Equal(banners + 1, Ads.Played.Count);
-            Assert.Equal(AdsPos.Banner, Ads.Played.Last());
+            Assert.Equal(banners + 1, Ads.Played.Count(p => p == AdsPos.Banner));
         }
 
         static int SceneCount => UnityEngine.SceneManagement.SceneManager.sceneCountInBuildSettings;

@@ -54,13 +54,15 @@ namespace UnityEngine
             if (la < 1e-6f || lb < 1e-6f) return Lerp(a, b, t);
             Vector3 na = a * (1 / la), nb = b * (1 / lb);
             float omega = MathF.Acos(Math.Clamp(Dot(na, nb), -1f, 1f));
-            Vector3 dir;
-            if (omega < 1e-4f) dir = Lerp(na, nb, t).normalized;
-            else
+            Vector3 axis = Cross(na, nb);
+            if (axis.magnitude < 1e-6f)
             {
-                float s = MathF.Sin(omega);
-                dir = na * (MathF.Sin((1 - t) * omega) / s) + nb * (MathF.Sin(t * omega) / s);
+                if (omega < 1e-3f) return Lerp(a, b, t);
+                // Opposite directions: turn about any axis square to them.
+                axis = Cross(na, MathF.Abs(na.x) < 0.9f ? new Vector3(1, 0, 0) : up);
             }
+            axis = axis.normalized;
+            Vector3 dir = na * MathF.Cos(t * omega) + Cross(axis, na) * MathF.Sin(t * omega);
             return dir * (la + (lb - la) * t);
         }
 
