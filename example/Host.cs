@@ -105,6 +105,13 @@ namespace Example
             return text;
         }
 
+        /// <summary>A tap on a button runs what the scene wired to it.</summary>
+        public static void Tap(string spec)
+        {
+            var button = Find(spec).GetComponent<UnityEngine.UI.Button>() ?? throw new ArgumentException($"{spec} is no button");
+            if (button.interactable) button.onClick.Invoke();
+        }
+
         static Vector2[] Points(string[] words) =>
             Enumerable.Range(0, words.Length / 2).Select(i => new Vector2(float.Parse(words[2 * i], CultureInfo.InvariantCulture), float.Parse(words[2 * i + 1], CultureInfo.InvariantCulture))).ToArray();
 
@@ -125,6 +132,7 @@ namespace Example
                     case "release": Input.Release(); break;
                     case "scroll": Input.mouseScrollDelta = new Vector2(0, float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                     case "show": Console.WriteLine(Show(words[1])); break;
+                    case "tap": Tap(words[1]); break;
                     default:
                         if (words.Length < 2) throw new ArgumentException("a command is <object>[#n] <method> [arg …]");
                         var result = Call(words[0], words[1], words.Skip(2).ToArray());

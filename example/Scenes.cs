@@ -187,6 +187,7 @@ namespace Example
             var heads = Add<IconManager>("IconManager");
             heads.girlHeads = Art("GirlHead", Girls);
             var signPanel = SignPanel(canvas, heads);
+            Btn("OpenSignPanelBtn", canvas, signPanel.gameObject, "SetActive", true);
             GameManager(chapter, canvas, signPanel);
             var attributes = Attributes(chapter.gameObject, secretaries, CoinConfig());
             AttributeManager(attributes);
