@@ -18,6 +18,7 @@ namespace Tests
             for (int i = 0; i < 30 && boss.motion == "BossMovement"; i++) Wait(1 / 30f);
             // Each step's tween lasts as long as the step, so the chase ends with the load.
             Assert.Equal(4, boss.transform.position.x, 2);
+            Assert.Equal(1, Get<SizeBar>("LoadingBar").progress);
             Assert.Equal(0, Scene);
             Wait(1.5f);
             Assert.Equal("Dead", player.motion);
@@ -112,6 +113,7 @@ namespace Tests
             Call("GameManager", "ChangeSceneStates_Played");
             Assert.Equal(LevelState.Cleared, States()[4]);
             Assert.Equal(LevelState.Unlocked, States()[5]);
+            Assert.Equal(LevelState.Locked, Get<LoadScenes>("GameManager").GetLevelStates(7));
             Assert.Equal(new List<int> { 5, 6 }, ES3.Load<List<int>>("UnlockedGirlList"));
         }
     }

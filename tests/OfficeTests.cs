@@ -79,7 +79,9 @@ namespace Tests
             Ads.IsReady = false;
             Host.Tap("HireBtn(Clone)");
             Assert.Equal(("1500", Color.red, false), (Manager.hirePrice.text, Manager.hirePrice.color, Manager.confirmHireBtn.interactable));
-            Host.Tap("CloseHirePanelBtn");
+            Call("OfficeManager", "OnConfirmHireBtn");
+            Assert.True(Manager.hireBtns[2].gameObject.activeSelf);
+            Assert.Equal("11000", ES3.Load<string>("HireEmployees"));
             Ads.IsReady = true;
             Host.Tap("HireBtn(Clone)");
             Assert.True(Manager.hireAdIcon.gameObject.activeSelf);
@@ -112,8 +114,11 @@ namespace Tests
             Host.Tap("CoinBtn(Clone)#2");
             Assert.Equal(300, ES3.Load<int>("Coin"));
             Assert.False(Manager.coinBtns[1].gameObject.activeSelf);
+            // An unreadable time restarts that office's timer.
+            Save("LastGetCoinTime0", "soon");
             Wait(60);
-            Assert.Equal(new[] { 50, 0, 0, 0, 0 }, sys.generateCoins);
+            Assert.Equal(new[] { 0, 0, 0, 0, 0 }, sys.generateCoins);
+            Assert.True(long.TryParse(ES3.Load<string>("LastGetCoinTime0"), out _));
             Assert.Equal(300, Attributes.Coin);
             Assert.Equal(40, sys.GetGenerateCoins(210));
         }
