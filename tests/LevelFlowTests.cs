@@ -64,8 +64,10 @@ namespace Tests
         {
             Open();
             Load("LoadLevel", 2);
+            var ads = Ads;
             Load("SwitchToOfficeScene");
             Assert.Equal(1, Scene);
+            Assert.Same(ads, Get<AdsManager>("AdsManager"));
             Load("OfficeSceneReturnToBattleScene");
             Assert.Equal(4, Scene);
             Load("SwitchToOfficeScene");

@@ -64,14 +64,15 @@ namespace Tests
         [Fact]
         public void J20_TheButtonsHighlightTheCurrentLevelAndShowTheTips()
         {
-            Select(3, 50, C, P, U);
+            Select(15, 50, C, P, U);
             var btns = All<LevelSelectBtn>("LevelSelectBtn(Clone)").ToList();
             Assert.Equal(20, btns.Count);
-            Assert.Equal("BtnSelected0", btns[2].bg.sprite.name);
-            Assert.Equal(("BtnUnlocked0", "BtnLocked1", true), (btns[1].bg.sprite.name, btns[4].bg.sprite.name, btns[0].clearMark.gameObject.activeSelf));
+            Assert.Equal("BtnSelected1", btns[14].bg.sprite.name);
+            Assert.Equal(("BtnUnlocked0", "BtnLocked1", true), (btns[2].bg.sprite.name, btns[4].bg.sprite.name, btns[0].clearMark.gameObject.activeSelf));
             Assert.True(btns[10].unlockCond.activeSelf);
             Assert.False(btns[5].unlockCond.activeSelf || btns[3].title.gameObject.activeSelf);
-            Assert.Equal(1, V2.scroller.verticalNormalizedPosition);
+            // Scrolled so that the current level stands in view.
+            Assert.Equal(0.8f, V2.scroller.verticalNormalizedPosition, 3);
 
             Host.Tap($"LevelSelectBtn(Clone)#{Index(6)}");
             Assert.True(V2.unlockPanel.activeSelf && V2.unlockTip.gameObject.activeSelf && !V2.unlockCond.activeSelf);
