@@ -30,14 +30,17 @@ namespace Example
             for (float time = 0; time < seconds - 1e-4f; time += FrameTime) Engine.Frame(FrameTime);
         }
 
-        /// <summary>The n-th active object of that name ("Name" or "Name#n", n from 1).</summary>
-        public static GameObject Find(string spec)
+        /// <summary>The n-th object of that name ("Name" or "Name#n", n from 1), active ones only or all.</summary>
+        static GameObject Nth(string spec, bool activeOnly)
         {
             var parts = spec.Split('#');
             int n = parts.Length > 1 ? int.Parse(parts[1]) : 1;
-            var found = Engine.Objects.Where(o => o.name == parts[0] && o.activeInHierarchy).Skip(n - 1).FirstOrDefault();
-            return found ?? throw new ArgumentException($"no active object {spec}");
+            var found = Engine.Objects.Where(o => o.name == parts[0] && (!activeOnly || o.activeInHierarchy)).Skip(n - 1).FirstOrDefault();
+            return found ?? throw new ArgumentException($"no {(activeOnly ? "active " : "")}object {spec}");
         }
+
+        /// <summary>The n-th active object of that name.</summary>
+        public static GameObject Find(string spec) => Nth(spec, true);
 
         static object Arg(string text, Type type)
         {
@@ -90,10 +93,7 @@ namespace Example
         /// <summary>Whether the object is active, and the public fields of its components.</summary>
         public static string Show(string spec)
         {
-            var parts = spec.Split('#');
-            int n = parts.Length > 1 ? int.Parse(parts[1]) : 1;
-            var go = Engine.Objects.Where(o => o.name == parts[0]).Skip(n - 1).FirstOrDefault()
-                ?? throw new ArgumentException($"no object {spec}");
+            var go = Nth(spec, false);
             var text = $"{go.name}: {(go.activeInHierarchy ? "active" : "inactive")}, scene {Application.loadedLevel}";
             foreach (var c in go.GetComponents<Component>())
             {

@@ -24,6 +24,11 @@ namespace Tests
         }
 
         static IEnumerable<T> All<T>(string name) => Engine.Objects.Where(o => o.name == name && o.activeInHierarchy).Select(o => o.GetComponent<T>());
+
+        /// <summary>How a command names the active copy that shows this level.</summary>
+        static string Spec<T>(string name, int level, System.Func<T, LevelConfig> config) =>
+            name + "#" + (All<T>(name).ToList().FindIndex(x => config(x).index == level) + 1);
+        static string BarSpec(int level) => Spec<LevelBar>("LevelBar(Clone)", level, b => b.levelConfig);
         static LevelBar Bar(int level) => All<LevelBar>("LevelBar(Clone)").Single(b => b.levelConfig.index == level);
 
         [Fact]
@@ -43,22 +48,22 @@ namespace Tests
             Wait(0.1f);
             Assert.Equal((C, "100", true), (Bar(1).levelState, Bar(1).price.text, Bar(1).price.gameObject.activeSelf));
 
-            Host.Tap("LevelBar(Clone)#" + (All<LevelBar>("LevelBar(Clone)").ToList().IndexOf(Bar(5)) + 1));
+            Host.Tap(BarSpec(5));
             Wait(1);
             Assert.Equal(23, Scene);
-            Call("SelectLevelPanel", "OnLevelBtn", "@LevelBar(Clone)#" + (All<LevelBar>("LevelBar(Clone)").ToList().IndexOf(Bar(1)) + 1));
+            Call("SelectLevelPanel", "OnLevelBtn", "@" + BarSpec(1));
             Wait(1);
             Assert.Equal((3, 50), (Scene, ES3.Load<int>("Coin")));
 
             // The furthest level, locked, opens once enough bosses are cleared.
             Load("SwitchToSelectLevelScene");
             Wait(1);
-            Call("SelectLevelPanel", "OnLevelBtn", "@LevelBar(Clone)#" + (All<LevelBar>("LevelBar(Clone)").ToList().IndexOf(Bar(4)) + 1));
+            Call("SelectLevelPanel", "OnLevelBtn", "@" + BarSpec(4));
             Wait(1);
             Assert.Equal(6, Scene);
         }
 
-        static int Index(int level) => All<LevelSelectBtn>("LevelSelectBtn(Clone)").ToList().FindIndex(b => b.levelConfig.index == level) + 1;
+        static string Btn(int level) => Spec<LevelSelectBtn>("LevelSelectBtn(Clone)", level, b => b.levelConfig);
         static SelectLevelPanelV2 V2 => Get<SelectLevelPanelV2>("SelectLevelPanelV2");
 
         [Fact]
@@ -74,32 +79,32 @@ namespace Tests
             // Scrolled so that the current level stands in view.
             Assert.Equal(0.8f, V2.scroller.verticalNormalizedPosition, 3);
 
-            Host.Tap($"LevelSelectBtn(Clone)#{Index(6)}");
+            Host.Tap(Btn(6));
             Assert.True(V2.unlockPanel.activeSelf && V2.unlockTip.gameObject.activeSelf && !V2.unlockCond.activeSelf);
             Host.Tap("CloseLockTipBtn");
-            Host.Tap($"LevelSelectBtn(Clone)#{Index(11)}");
+            Host.Tap(Btn(11));
             Assert.Equal(("2", "1", true), (V2.unlockCondNum.text, V2.clearedNum.text, V2.unlockCond.activeSelf));
             Host.Tap("CloseLockTipBtn");
             Assert.False(V2.unlockPanel.activeSelf);
-            Host.Tap($"LevelSelectBtn(Clone)#{Index(1)}");
+            Host.Tap(Btn(1));
             Assert.Equal(("100", Color.red, false), (V2.replayPrice.text, V2.replayPrice.color, V2.replayBtn.interactable));
             Host.Tap("ReplayBtn");
             Host.Tap("CloseReplayTipBtn");
             Assert.False(V2.replayPanel.activeSelf);
-            Host.Tap($"LevelSelectBtn(Clone)#{Index(2)}");
+            Host.Tap(Btn(2));
             Wait(1);
             Assert.Equal((4, 50), (Scene, ES3.Load<int>("Coin")));
 
             Save("Coin", 120);
             Load("SwitchToSelectLevelScene");
-            Host.Tap($"LevelSelectBtn(Clone)#{Index(1)}");
+            Host.Tap(Btn(1));
             Assert.True(V2.replayBtn.interactable);
             Host.Tap("ReplayBtn");
             Wait(1);
             Assert.Equal((3, 20), (Scene, ES3.Load<int>("Coin")));
         }
 
-        static string Floor(int level) => "LevelBtn(Clone)#" + (All<LevelBtn>("LevelBtn(Clone)").ToList().FindIndex(b => b.levelConfig.index == level) + 1);
+        static string Floor(int level) => Spec<LevelBtn>("LevelBtn(Clone)", level, b => b.levelConfig);
 
         [Fact]
         public void J21_OneFloorALevelLoadsOrReplaysIt()

@@ -30,12 +30,12 @@ public static class ES3
     /// <summary>A missing key throws KeyNotFoundException.</summary>
     public static T Load<T>(string key)
     {
-        var file = Read();
-        if (!file.ContainsKey(key)) throw new KeyNotFoundException($"Key \"{key}\" was not found in file \"SaveFile.es3\"");
-        return file[key]["value"].Deserialize<T>();
+        if (!Read().TryGetPropertyValue(key, out var entry)) throw new KeyNotFoundException($"Key \"{key}\" was not found in file \"SaveFile.es3\"");
+        return entry["value"].Deserialize<T>();
     }
 
-    public static T Load<T>(string key, T defaultValue) => KeyExists(key) ? Load<T>(key) : defaultValue;
+    public static T Load<T>(string key, T defaultValue) =>
+        Read().TryGetPropertyValue(key, out var entry) ? entry["value"].Deserialize<T>() : defaultValue;
     public static string LoadString(string key) => Load<string>(key);
     public static bool KeyExists(string key) => Read().ContainsKey(key);
 

@@ -119,10 +119,7 @@ namespace UnityEngine
             foreach (var mb in live)
                 if (mb.started && mb.enabled && mb.Alive && mb.gameObject.activeInHierarchy) Call(mb, "Update");
             foreach (var co in coroutines.ToList())
-            {
-                if (!co.owner.Alive || co.done) coroutines.Remove(co);
-                else if (co.startFrame != frameCount && co.owner.gameObject.activeInHierarchy) co.Resume();
-            }
+                if (co.owner.Alive && !co.done && co.startFrame != frameCount && co.owner.gameObject.activeInHierarchy) co.Resume();
             foreach (var o in toDestroy.ToList())
             {
                 if (o is GameObject go) Remove(go);
@@ -207,28 +204,27 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static Touch[] touches_ = new Touch[0];
         internal static bool mouseUp;
         public static Vector2 mouseScrollDelta;
         public static Vector3 mousePosition;
 
-        public static Touch[] touches { get => touches_; set => touches_ = value; }
-        public static int touchCount => touches_.Length;
+        public static Touch[] touches { get; internal set; } = new Touch[0];
+        public static int touchCount => touches.Length;
         public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
 
         /// <summary>Host side: fingers down (or moved) at these positions; the first moves the mouse.</summary>
         public static void SetTouches(params Vector2[] positions)
         {
-            touches_ = positions.Select(p => new Touch { position = p }).ToArray();
+            touches = positions.Select(p => new Touch { position = p }).ToArray();
             if (positions.Length > 0) mousePosition = positions[0];
         }
 
         /// <summary>Host side: lifts the fingers; the next frame still counts them and reports the button up.</summary>
-        public static void Release() { if (touches_.Length > 0) mouseUp = true; }
+        public static void Release() { if (touches.Length > 0) mouseUp = true; }
 
         internal static void EndFrame()
         {
-            if (mouseUp) { mouseUp = false; touches_ = new Touch[0]; }
+            if (mouseUp) { mouseUp = false; touches = new Touch[0]; }
             mouseScrollDelta = Vector2.zero;
         }
     }
