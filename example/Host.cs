@@ -55,15 +55,26 @@ namespace Example
             return Convert.ChangeType(double.Parse(text, CultureInfo.InvariantCulture), type, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>Calls a public method, or an engine message, on a component of the object.</summary>
+        /// <summary>An asset (a ScriptableObject) of that name that a component of a live object holds.</summary>
+        static ScriptableObject Asset(string name) =>
+            Engine.Objects.SelectMany(o => o.GetComponents<Component>())
+                .SelectMany(c => c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Select(f => f.GetValue(c)))
+                .OfType<ScriptableObject>().FirstOrDefault(a => a.name == name);
+
+        /// <summary>The methods that the editor's menu items on the type's fields run.</summary>
+        static bool IsMenuItem(Type type, string method) =>
+            type.GetFields().Any(f => f.GetCustomAttribute<ContextMenuItemAttribute>()?.function == method);
+
+        /// <summary>Calls a public method, an engine message or an editor menu item on a component of the object, or on the asset of that name.</summary>
         public static object Call(string spec, string method, params string[] args)
         {
-            var go = Find(spec);
-            foreach (var component in go.GetComponents<Component>().OrderBy(c => c.GetType().Namespace?.StartsWith("UnityEngine") == true))
+            var targets = Asset(spec) is ScriptableObject asset ? new UnityEngine.Object[] { asset }
+                : Find(spec).GetComponents<Component>().OrderBy(c => c.GetType().Namespace?.StartsWith("UnityEngine") == true).ToArray<UnityEngine.Object>();
+            foreach (var component in targets)
                 foreach (var m in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
                     var ps = m.GetParameters();
-                    if (m.Name != method || (!m.IsPublic && !messages.Contains(method)) || args.Length > ps.Length || ps.Skip(args.Length).Any(p => !p.IsOptional)) continue;
+                    if (m.Name != method || (!m.IsPublic && !messages.Contains(method) && !IsMenuItem(component.GetType(), method)) || args.Length > ps.Length || ps.Skip(args.Length).Any(p => !p.IsOptional)) continue;
                     object[] values;
                     try { values = ps.Select((p, i) => i < args.Length ? Arg(args[i], p.ParameterType) : p.DefaultValue).ToArray(); }
                     catch (FormatException) { continue; }
@@ -130,6 +141,7 @@ namespace Example
                     case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                     case "touch": Input.SetTouches(Points(words.Skip(1).ToArray())); break;
                     case "release": Input.Release(); break;
+                    case "drag": (Find(words[1]).GetComponent<UnityEngine.UI.ScrollRect>() ?? throw new ArgumentException($"{words[1]} is no scroll view")).Drag(float.Parse(words[2], CultureInfo.InvariantCulture)); break;
                     case "scroll": Input.mouseScrollDelta = new Vector2(0, float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                     case "show": Console.WriteLine(Show(words[1])); break;
                     case "tap": Tap(words[1]); break;

@@ -213,16 +213,20 @@ namespace Example
             var panel = UI<SignPanel>("SignPanel", canvas, false);
             var config = ScriptableObject.CreateInstance<DailySignConfig>();
             config.name = "DailySignConfig";
-            config.weekRewards = new[]
+            // A week of rewards, coins and stars times scale, and a girl on the last day.
+            DailyReward[] Week(int scale) => new[]
             {
-                new DailyReward { type = DailyRewardType.Coin, num = 100 },
-                new DailyReward { type = DailyRewardType.Star, num = 2 },
-                new DailyReward { type = DailyRewardType.Coin, num = 200 },
-                new DailyReward { type = DailyRewardType.Star, num = 3 },
-                new DailyReward { type = DailyRewardType.Coin, num = 300 },
-                new DailyReward { type = DailyRewardType.Star, num = 5 },
+                new DailyReward { type = DailyRewardType.Coin, num = 100 * scale },
+                new DailyReward { type = DailyRewardType.Star, num = 2 * scale },
+                new DailyReward { type = DailyRewardType.Coin, num = 200 * scale },
+                new DailyReward { type = DailyRewardType.Star, num = 3 * scale },
+                new DailyReward { type = DailyRewardType.Coin, num = 300 * scale },
+                new DailyReward { type = DailyRewardType.Star, num = 5 * scale },
                 new DailyReward { type = DailyRewardType.Girl, num = 0 },
             };
+            config.weekRewards = Week(1);
+            config.firstWeek = Week(1);
+            config.otherWeek = Week(2);
             panel.config = config;
             panel.heads = heads;
             var frame = Art("Frame", 2);

@@ -160,7 +160,8 @@ namespace Tests
             Assert.Equal((0, -24), (cam.position.x, cam.position.z));
 
             var elevator = Host.Find("Elevator").transform;
-            Get<ScrollRect>("OfficeScrollView").verticalNormalizedPosition = 0.25f;
+            Host.Run("drag OfficeScrollView -0.75");
+            Host.Run("release");
             Wait(0.1f);
             Assert.Equal(10, elevator.position.y);
         }

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Example;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -39,14 +37,18 @@ namespace Tests
             Assert.Equal((P, true), (Bar(3).levelState, Bar(3).enter.gameObject.activeSelf));
             Assert.True(Bar(4).lockedPanel.activeSelf && Bar(4).unlockTip.gameObject.activeSelf);
             Assert.Equal(("2", "1"), (Bar(11).unlockCondNum.text, Bar(11).clearedNum.text));
-            var scroll = Get<LoopScroller>("LoopScroller").scroller;
-            scroll.verticalNormalizedPosition = 1;
+            Host.Run("drag LoopScroller 1");
             Wait(0.1f);
             Assert.Equal(Enumerable.Range(11, 10), All<LevelBar>("LevelBar(Clone)").Select(b => b.levelConfig.index).OrderBy(i => i));
             Assert.Equal("Level-20", All<LevelBar>("LevelBar(Clone)").OrderByDescending(b => b.transform.localPosition.y).First().title.text);
-            scroll.verticalNormalizedPosition = 0;
+            Host.Run("drag LoopScroller -1");
             Wait(0.1f);
             Assert.Equal((C, "100", true), (Bar(1).levelState, Bar(1).price.text, Bar(1).price.gameObject.activeSelf));
+            // Ignored while the view moves.
+            Host.Tap(BarSpec(1));
+            Host.Run("release");
+            Wait(1);
+            Assert.Equal((23, 150), (Scene, ES3.Load<int>("Coin")));
 
             Host.Tap(BarSpec(5));
             Wait(1);
@@ -78,6 +80,11 @@ namespace Tests
             Assert.False(btns[5].unlockCond.activeSelf || btns[3].title.gameObject.activeSelf);
             // Scrolled so that the current level stands in view.
             Assert.Equal(0.8f, V2.scroller.verticalNormalizedPosition, 3);
+            Host.Run("drag LevelButtons 0.1");
+            Host.Tap(Btn(6));
+            Assert.False(V2.unlockPanel.activeSelf);
+            Host.Run("release");
+            Wait(0.1f);
 
             Host.Tap(Btn(6));
             Assert.True(V2.unlockPanel.activeSelf && V2.unlockTip.gameObject.activeSelf && !V2.unlockCond.activeSelf);
@@ -119,11 +126,12 @@ namespace Tests
             Assert.Equal(1.4f, floors[7].transform.position.y, 3);
 
             // Ignored while the view moves.
-            Get<ScrollRect>("FloorScroll").velocity = new Vector2(0, 3);
-            Call(Floor(2), "OnMouseDown");
+            Host.Run("drag FloorScroll 0.2");
+            Call(Floor(1), "OnMouseDown");
             Wait(1);
             Assert.Equal(23, Scene);
-            Get<ScrollRect>("FloorScroll").velocity = Vector2.zero;
+            Host.Run("release");
+            Wait(1);
             Call(Floor(1), "OnMouseDown");
             Wait(1);
             Assert.Equal((3, 50), (Scene, ES3.Load<int>("Coin")));
@@ -148,15 +156,13 @@ namespace Tests
             Assert.Null(secretaries.GetPassLevelConfig(4));
             Assert.Equal(UnlockCond.SpendCoin, secretaries.GetConfig(2).unlockCond);
             // The inspector's menu item runs the method its attribute names.
-            var menu = typeof(SecretaryConfig).GetField("secretaries").GetCustomAttribute<ContextMenuItemAttribute>();
-            typeof(SecretaryConfig).GetMethod(menu.function, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(secretaries, null);
+            Call("SecretaryConfig", "FillIndex");
             Assert.Equal((UnlockCond.WatchAd, 6, 3), (secretaries.GetConfig(3).unlockCond, secretaries.GetConfig(3).num, secretaries.GetConfig(3).index));
             Assert.Null(secretaries.GetPassLevelConfig(3));
 
-            var sign = ScriptableObject.CreateInstance<DailySignConfig>();
-            sign.firstWeek = Enumerable.Range(1, 7).Select(n => new DailyReward { num = n }).ToArray();
-            sign.otherWeek = Enumerable.Range(11, 7).Select(n => new DailyReward { num = n }).ToArray();
-            Assert.Equal((1, 7, 13, 11), (sign.GetReward(0).num, sign.GetReward(6).num, sign.GetReward(9).num, sign.GetReward(14).num));
+            // The sign config's first week, then its other week (twice the coins) over and over.
+            DailyReward Reward(int day) => (DailyReward)Call("DailySignConfig", "GetReward", day);
+            Assert.Equal((100, DailyRewardType.Girl, 400, 200), (Reward(0).num, Reward(6).type, Reward(9).num, Reward(14).num));
         }
     }
 }

@@ -25,11 +25,26 @@ namespace UnityEngine.UI
         public Image image => GetComponent<Image>();
     }
 
-    public class ScrollRect : Behaviour
+    public class ScrollRect : MonoBehaviour
     {
         public Vector2 velocity;
         /// <summary>1 at the top, 0 at the bottom.</summary>
         public float verticalNormalizedPosition = 1;
+        bool dragged;
+
+        /// <summary>Host side: a finger drags the view by dy (kept within 0..1); it moves until the finger lifts.</summary>
+        public void Drag(float dy)
+        {
+            if (Input.touchCount == 0) Input.SetTouches(Vector2.zero);
+            verticalNormalizedPosition = Mathf.Clamp(verticalNormalizedPosition + dy, 0, 1);
+            velocity = new Vector2(0, dy);
+            dragged = true;
+        }
+
+        void Update()
+        {
+            if (dragged && Input.touchCount == 0) { dragged = false; velocity = Vector2.zero; }
+        }
     }
 
     public class InputField : Behaviour
