@@ -30,7 +30,6 @@ namespace UnityEngine.UI
         public Vector2 velocity;
         /// <summary>1 at the top, 0 at the bottom.</summary>
         public float verticalNormalizedPosition = 1;
-        bool dragged;
 
         /// <summary>Host side: a finger drags the view by dy (kept within 0..1); it moves until the finger lifts.</summary>
         public void Drag(float dy)
@@ -38,12 +37,12 @@ namespace UnityEngine.UI
             if (Input.touchCount == 0) Input.SetTouches(Vector2.zero);
             verticalNormalizedPosition = Mathf.Clamp(verticalNormalizedPosition + dy, 0, 1);
             velocity = new Vector2(0, dy);
-            dragged = true;
         }
 
+        /// <summary>Only a drag moves the view, so with no finger down it is at rest.</summary>
         void Update()
         {
-            if (dragged && Input.touchCount == 0) { dragged = false; velocity = Vector2.zero; }
+            if (Input.touchCount == 0) velocity = Vector2.zero;
         }
     }
 
