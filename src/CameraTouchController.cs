@@ -49,15 +49,17 @@ public class CameraTouchController : MonoBehaviour
         else if (!isScaling && Input.touchCount > 1)
         {
             isScaling = true;
-            // The pinch's starting finger distance; later frames scale relative to it.
+            // The pinch's starting finger distance; each later frame scales by the change since the
+            // frame before.
             startScaleDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
         }
         else if (isScaling && Input.touchCount > 1)
         {
-            // Ratio minus one, so fingers spread to twice the start distance give 1 and pinching
+            // Ratio minus one, so fingers spread to twice the last distance give 1 and pinching
             // to half gives -0.5.
             float deltaScale = Vector2.Distance(Input.touches[0].position, Input.touches[1].position) / startScaleDistance - 1;
             ScaleView(deltaScale);
+            startScaleDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
         }
         else
         {

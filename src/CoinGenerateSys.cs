@@ -24,7 +24,7 @@ public class CoinGenerateSys : MonoBehaviour
     public void InitOfficeData()
     {
         officeLevel = ES3.Load<int>("OfficeLevel", 0);
-        string hireEmployees = ES3.Load<string>("HireEmployees");
+        string hireEmployees = ES3.Load<string>("HireEmployees", "");
         // Offices are read by index, so the hire string must be at least officeLevel long.
         for (int i = 0; i < officeLevel; i++)
         {

@@ -205,7 +205,7 @@ public class GirlReset : MonoBehaviour
                 girlHeadIcons[GirlIndex].transform.parent.GetComponent<UnityEngine.UI.Image>().sprite = girlHeadIconSelectBg;
 
                 //EnableEquiping
-                if (GirlIndex == ES3.Load("GirlIndex", GirlIndex))
+                if (GirlIndex == ES3.Load("GirlIndex", 0))
                 {
                     equipGirlButton.SetActive(false);
                     equipedInfo.SetActive(true);

@@ -47,11 +47,11 @@ public class OfficeManager : MonoBehaviour
         }
         else
         {
-            employees = "";
+            employees = new string('0', coinGenerateSys.config.maxLevel);
         }
         Debug.Log(level + " " + employees);
         // Indexes offices and hirePoses up to maxLevel, so both must hold at least that many
-        // entries; employees[i] also needs the hire string at least that long.
+        // entries; without a saved hire string every office counts as unhired.
         for (int i = 0; i < coinGenerateSys.config.maxLevel; i++)
         {
             Button newHireBtn = Instantiate(hireBtn, hireBtn.transform.parent);

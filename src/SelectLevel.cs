@@ -60,7 +60,11 @@ public class SelectLevel : MonoBehaviour
     {
       if (btn.levelState == LevelState.Locked)
       {
-        LoadLevel(btn.levelConfig.index);
+        // A locked floor opens only as the furthest level, once enough bosses are cleared.
+        if (btn.levelConfig.index == currentLevel - 2 && levelStates.GetClearedNum() >= btn.levelConfig.unlockCondBosses)
+        {
+          LoadLevel(btn.levelConfig.index);
+        }
       }
       else if (btn.levelState >= LevelState.Cleared)
       {

@@ -53,8 +53,8 @@ public class SelectLevelPanelV2 : MonoBehaviour
     }
 
     // The view scrolls from the top, so the value is flipped with 1 - x; for example, level 23
-    // with 100 buttons gives 1 - 0 = 1.
-    scroller.DOVerticalNormalizedPos(1 - Mathf.Clamp((currentLevel - 3 - btns.Count * 0.5f) / config.levels.Count, 0f, 1), startAnimTime);
+    // with 100 buttons gives 1 - 0.2 = 0.8.
+    scroller.DOVerticalNormalizedPos(1 - Mathf.Clamp((currentLevel - 3f) / config.levels.Count, 0f, 1), startAnimTime);
   }
 
   public void CreateBtn()

@@ -89,7 +89,7 @@ public class SignPanel : MonoBehaviour
     {
       // The saved list is reloaded before adding, so earlier unlocks are kept.
       UnlockedGirlList = ES3.Load("UnlockedGirlList", UnlockedGirlList);
-      UnlockedGirlList.Add(0);
+      UnlockedGirlList.Add(currentReward.num);
       ES3.Save("UnlockedGirlList", UnlockedGirlList);
       girlVfx.transform.position = currentIcon.icon.transform.position;
       girlVfx.gameObject.SetActive(true);

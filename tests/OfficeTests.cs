@@ -121,6 +121,9 @@ namespace Tests
             Assert.True(long.TryParse(ES3.Load<string>("LastGetCoinTime0"), out _));
             Assert.Equal(300, Attributes.Coin);
             Assert.Equal(40, sys.GetGenerateCoins(210));
+            // Cleared data: no hire saved, the count goes on.
+            Call("PlayerAndEnemyAttributes", "ClearData");
+            Wait(60);
         }
 
         [Fact]
@@ -147,12 +150,12 @@ namespace Tests
             Example.Host.Run("scroll 1");
             Wait(1.2f);
             Near(new Vector3(0, 5 - 3 / MathF.Sqrt(2), -50 + 3 / MathF.Sqrt(2)), cam.position);
-            // A pinch keeps zooming in while the fingers stay spread, stopping short of the lowest height.
+            // A pinch zooms by the spread's change, then stops while the fingers stay spread.
             Example.Host.Run("touch 0 0 100 0");
             Wait(0.1f);
             Example.Host.Run("touch 0 0 200 0");
             Wait(2);
-            Assert.InRange(cam.position.y, 0.01f, 3 / MathF.Sqrt(2));
+            Near(new Vector3(0, 5 - 6 / MathF.Sqrt(2), -50 + 6 / MathF.Sqrt(2)), cam.position);
             Example.Host.Run("release");
 
             Call("MainCamera", "MoveToObj", "@Office3");

@@ -102,6 +102,10 @@ namespace Tests
             Call("PlayerAndEnemyAttributes", "BuyGirl");
             Assert.Equal(1, ES3.Load<int>("GirlIndex"));
             Assert.True(r.equipedInfo.activeSelf && !r.equipGirlButton.activeSelf);
+            // With no equipped girl saved, girl 0 counts as equipped.
+            Call("PlayerAndEnemyAttributes", "ClearData");
+            Call("_OL_Girl_Change_Manager", "GirlSwitch", 3);
+            Assert.True(r.equipGirlButton.activeSelf);
         }
     }
 }

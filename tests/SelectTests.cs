@@ -79,7 +79,7 @@ namespace Tests
             Assert.True(btns[10].unlockCond.activeSelf);
             Assert.False(btns[5].unlockCond.activeSelf || btns[3].title.gameObject.activeSelf);
             // Scrolled so that the current level stands in view.
-            Assert.Equal(0.8f, V2.scroller.verticalNormalizedPosition, 3);
+            Assert.Equal(0.3f, V2.scroller.verticalNormalizedPosition, 3);
             Host.Run("drag LevelButtons 0.1");
             Host.Tap(Btn(6));
             Assert.False(V2.unlockPanel.activeSelf);
@@ -135,6 +135,12 @@ namespace Tests
             Call(Floor(1), "OnMouseDown");
             Wait(1);
             Assert.Equal((3, 50), (Scene, ES3.Load<int>("Coin")));
+            Load("SwitchToSelectLevelScene");
+            // A locked floor is refused, but the furthest one opens once enough bosses are cleared.
+            Call(Floor(8), "OnMouseDown");
+            Wait(1);
+            Assert.Equal(23, Scene);
+            Save("LevelStates", JsonUtility.ToJson(new LevelStates { levels = new List<LevelState> { C, P } }));
             Load("SwitchToSelectLevelScene");
             Call(Floor(1), "OnMouseDown");
             Call(Floor(3), "OnMouseDown");

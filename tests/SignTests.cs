@@ -67,6 +67,13 @@ namespace Tests
             Wait(2);
             Assert.False(vfx.gameObject.activeSelf);
             Assert.False(vfx.particles.isPlaying);
+            // In later weeks the seventh sign wins the girl from GirlNum.
+            Save("signedDaysCount", 13);
+            Save("LastSignedDate", DateTime.Now.AddDays(-1));
+            Host.Tap("CloseBtn");
+            Host.Tap("OpenSignPanelBtn");
+            Host.Tap("SignBtn");
+            Assert.Equal(new List<int> { 0, 1 }, ES3.Load<List<int>>("UnlockedGirlList"));
         }
 
         [Fact]
