@@ -57,9 +57,10 @@ public class CameraTouchController : MonoBehaviour
         {
             // Ratio minus one, so fingers spread to twice the last distance give 1 and pinching
             // to half gives -0.5.
-            float deltaScale = Vector2.Distance(Input.touches[0].position, Input.touches[1].position) / startScaleDistance - 1;
+            float scaleDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
+            float deltaScale = scaleDistance / startScaleDistance - 1;
             ScaleView(deltaScale);
-            startScaleDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
+            startScaleDistance = scaleDistance;
         }
         else
         {
